@@ -239,6 +239,36 @@ namespace FirmwareUtility
         Terminal = 0x10
     }
 
+    /// <summary>
+    /// The version of the running operating system (6.1 is Windows 7 / Server 2008 R2).
+    /// </summary>
+    public class OperatingSystemVersion
+    {
+        private int osMajorVersion;
+        private int osMinorVersion;
+
+        private OperatingSystemVersion(Version version)
+        {
+            osMajorVersion = version.Major;
+            osMinorVersion = version.Minor;
+        }
+
+        public static OperatingSystemVersion Current
+        {
+            get { return new OperatingSystemVersion(Environment.OSVersion.Version); }
+        }
+
+        public int OSMajorVersion
+        {
+            get { return osMajorVersion; }
+        }
+
+        public int OSMinorVersion
+        {
+            get { return osMinorVersion; }
+        }
+    }
+
     public enum OSVersion
     {
         Vista = 11,

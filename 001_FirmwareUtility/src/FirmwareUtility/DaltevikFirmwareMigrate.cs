@@ -633,7 +633,7 @@ namespace FirmwareUtility
 
                 DataGridViewButtonCell devCell = new DataGridViewButtonCell();
                 devCell.Value = card.Name;
-                devCell.FlatStyle = FlatStyle.Popup;
+                devCell.FlatStyle = Type.GetType("Mono.Runtime") == null ? FlatStyle.Popup : FlatStyle.Flat; // Mono: a button cell has no Popup style
 
                 DataGridViewTextBoxCell rtlCell = new DataGridViewTextBoxCell();
                 rtlCell.Value = currVersion;
@@ -649,7 +649,7 @@ namespace FirmwareUtility
                 row.Cells.AddRange(checkCell, devCell, rtlCell, newVersionCell, cell);
                 dgvCards.Rows.Add(row);
 
-                this.beacons[dgvCards.Rows.Count - 1].BlinkCell = new DataGridCell(dgvCards.Rows.Count - 1, dgvCards.Columns["device"].Index);
+                this.beacons[dgvCards.Rows.Count - 1].BlinkCell = new DataGridCell(dgvCards.Rows.Count - 1, dgvCards.Columns["Device"].Index);
 
                 if (updateRecomended)
                     DaltevikGridRowColor(dgvCards.Rows.Count - 1, needsMigrationColor);
@@ -755,7 +755,7 @@ namespace FirmwareUtility
             string newVersion = Convert.ToString(sourceGrid["New", e.RowIndex].Value);
             if ((newVersion.Contains(NoFirmwareVersion) || newVersion.Contains(UnknownFirmwareVersion) || newVersion == string.Empty))
             {
-                checkboxCell.Value = false;
+                if (!false.Equals(checkboxCell.Value)) checkboxCell.Value = false; // Mono repaints at every Value set, and this runs at every paint
                 checkboxCell.FlatStyle = FlatStyle.Flat;
                 checkboxCell.Style.ForeColor = System.Drawing.Color.DarkGray;
             }
@@ -783,7 +783,7 @@ namespace FirmwareUtility
 
         void DaltevikDgvCards_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex >= 0 && e.ColumnIndex == dgvCards.Columns["device"].Index)
+            if (e.RowIndex >= 0 && e.ColumnIndex == dgvCards.Columns["Device"].Index)
             {
                 beacons[e.RowIndex].Value = !beacons[e.RowIndex].Value;
                 DaltevikBeaconWrite(cards[e.RowIndex], beacons[e.RowIndex].Value);
@@ -859,7 +859,7 @@ namespace FirmwareUtility
 
             DataGridView dataGridView = sender as DataGridView;
 
-            if (e.ColumnIndex == dataGridView.Columns["device"].Index)
+            if (e.ColumnIndex == dataGridView.Columns["Device"].Index)
                 dataGridView.Cursor = Cursors.Hand;
             else
                 dataGridView.Cursor = Cursors.Default;
@@ -1318,7 +1318,7 @@ namespace FirmwareUtility
                                 Card card = cards[migrateIndex];
 
                                 string gwName = card.Name;
-                                string reqGwName = gwName.Substring(3);
+                                string reqGwName = gwName.Substring(8);
                                 int gwId = DaltevikGwNameToId(reqGwName);
 
                                 if (DaltevikHardwareLib.DaltevikGetStoragePoolStatus(gwId))
@@ -1445,6 +1445,8 @@ namespace FirmwareUtility
                 {
                     tempList = new List<Beacon>(beacons);
                 }
+                if (dgvCards.IsDisposed) // closed while loading (no cards): nothing to blink
+                    return;
                 dgvCards.Invoke((MethodInvoker)delegate { SendMessage(dgvCards.Handle, WM_SETREDRAW, false, 0); });
                 foreach (Beacon beacon in tempList)
                 {
@@ -1609,7 +1611,7 @@ namespace FirmwareUtility
                         card.OptRomFilename = optRomFilePath;
                     IntPtr pCardInfo = Marshal.AllocCoTaskMem(Marshal.SizeOf(_userCardInfo));
                     Marshal.StructureToPtr(_userCardInfo, pCardInfo, false);
-                    string gwName = card.Name.Substring(3);
+                    string gwName = card.Name.Substring(8);
 
                     int ret = DaltevikQueryGatewayUserInformation(gwName, pCardInfo);
                     if (ret != 0)
@@ -1828,7 +1830,7 @@ namespace FirmwareUtility
                 Card card = cards[migrateIndex];
 
                 string gwName = card.Name;
-                string reqGwName = gwName.Substring(3);
+                string reqGwName = gwName.Substring(8);
                 int gwId = DaltevikGwNameToId(reqGwName);
                 string image = string.Empty;
                 if (downgrade)
@@ -2066,7 +2068,7 @@ namespace FirmwareUtility
         {
             void* Bar = null;
             int status = 0;
-            string gwName = card.Name.Substring(3);
+            string gwName = card.Name.Substring(8);
 
             status = DaltevikInitBusFirmwareGUI(DaltevikGwNameToId(gwName), card.Bus, card.Device, card.Function, ref Bar);
 
