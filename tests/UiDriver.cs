@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +14,14 @@ namespace FlashMAX.Tests
     // reaches into its windows: reads controls, answers message boxes.
     public sealed class UiDriver : IDisposable
     {
+        // The programs' event log entries go to a folder of the tests' own (Mono's local event log).
+        public static readonly string EventLogPath = Path.Combine(Path.GetTempPath(), "welrobex-test-eventlog");
+
+        static UiDriver()
+        {
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + EventLogPath);
+        }
+
         private readonly Thread thread;
         private Exception failure;
         public readonly string StatePath;
@@ -82,6 +92,34 @@ namespace FlashMAX.Tests
             (control.TopLevelControl ?? control).Invoke(action);
         }
 
+        // Runs the action on the UI thread without waiting: for actions that open a modal dialog.
+        public static void Post(Control control, Action action)
+        {
+            (control.TopLevelControl ?? control).BeginInvoke(action);
+        }
+
+        // Clicks with the mouse (a real X event) at this point of the control.
+        public static void Click(Control control, Point point)
+        {
+            Point screen = On(control, () => control.PointToScreen(point));
+            using (Process xdotool = Process.Start("xdotool", string.Format("mousemove {0} {1} click 1", screen.X, screen.Y)))
+                xdotool.WaitForExit();
+        }
+
+        // Clicks the middle of a grid cell (row -1: the column header).
+        public static void Click(DataGridView grid, int column, int row)
+        {
+            Rectangle cell = On(grid, () => grid.GetCellDisplayRectangle(column, row, false));
+            Click(grid, new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
+        }
+
+        // The newest entry that this source wrote to the event log since the given time.
+        public static EventLogEntry LastEvent(string source, DateTime since)
+        {
+            using (EventLog log = new EventLog("Application"))
+                return log.Entries.Cast<EventLogEntry>().LastOrDefault(e => e.Source == source && e.TimeWritten >= since.AddSeconds(-1));
+        }
+
         // Waits for a message box, clicks the button with this text and returns the box's text.
         public string Answer(string button = "OK")
         {
@@ -98,12 +136,21 @@ namespace FlashMAX.Tests
             return thread.Join(seconds * 1000);
         }
 
+        // Closes what the program still has open, answering (No, Cancel or OK) what it asks on the way.
         public void Dispose()
         {
             foreach (Form form in OpenForms())
-                if (!form.IsDisposed)
-                    try { form.Invoke((Action)(() => form.Close())); } catch (Exception) { }
-            thread.Join(10000);
+                if (!form.IsDisposed && form.GetType().Name != "MessageBoxForm")
+                    try { form.BeginInvoke((Action)(() => form.Close())); } catch (Exception) { }
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!thread.Join(100) && DateTime.Now < end)
+            {
+                Form box = OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.IsHandleCreated);
+                Button button = box == null ? null : box.Controls.OfType<Button>()
+                    .OrderBy(b => Array.IndexOf(new[] { "No", "Cancel", "OK" }, b.Text.Replace("&", "")) & int.MaxValue).First();
+                if (button != null)
+                    try { box.Invoke((Action)(() => button.PerformClick())); } catch (Exception) { }
+            }
             File.Delete(StatePath);
         }
     }

@@ -57,27 +57,27 @@ namespace FirmwareUtility
             this.lbProduct.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold);
             this.lbProduct.Location = new System.Drawing.Point(150, 12);
             this.lbProduct.Name = "lbProduct";
-            this.lbProduct.Size = new System.Drawing.Size(230, 20);
+            this.lbProduct.Size = new System.Drawing.Size(270, 20);
             this.lbProduct.TabIndex = 1;
             // 
             // lbVersion
             // 
             this.lbVersion.Location = new System.Drawing.Point(150, 36);
             this.lbVersion.Name = "lbVersion";
-            this.lbVersion.Size = new System.Drawing.Size(230, 18);
+            this.lbVersion.Size = new System.Drawing.Size(270, 18);
             this.lbVersion.TabIndex = 2;
             // 
             // lbVendor
             // 
             this.lbVendor.Location = new System.Drawing.Point(150, 58);
             this.lbVendor.Name = "lbVendor";
-            this.lbVendor.Size = new System.Drawing.Size(230, 18);
+            this.lbVendor.Size = new System.Drawing.Size(270, 18);
             this.lbVendor.TabIndex = 3;
             // 
             // btnOk
             // 
             this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnOk.Location = new System.Drawing.Point(305, 88);
+            this.btnOk.Location = new System.Drawing.Point(345, 88);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new System.Drawing.Size(75, 23);
             this.btnOk.TabIndex = 4;
@@ -89,7 +89,7 @@ namespace FirmwareUtility
             this.AcceptButton = this.btnOk;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.btnOk;
-            this.ClientSize = new System.Drawing.Size(392, 123);
+            this.ClientSize = new System.Drawing.Size(432, 123);
             this.Controls.Add(this.btnOk);
             this.Controls.Add(this.lbVendor);
             this.Controls.Add(this.lbVersion);

@@ -1591,7 +1591,7 @@ namespace FirmwareUtility
             {
                 List<string> cardFirmwareFile = new List<string>();
 
-                string exeFilePath = Process.GetCurrentProcess().MainModule.FileName;
+                string exeFilePath = System.Windows.Forms.Application.ExecutablePath;
                 string exeDir = Path.GetDirectoryName(exeFilePath);
                 string parentDir = Directory.GetParent(exeDir).FullName;
                 string firmwarePath = parentDir + "\\welrobex-prep\\firmware\\";
@@ -2450,6 +2450,7 @@ namespace FirmwareUtility
             this.Controls.Add(this.btnUpgrade);
             this.Controls.Add(this.pictureBox1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
+            this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DaltevikFirmwareMigrate";

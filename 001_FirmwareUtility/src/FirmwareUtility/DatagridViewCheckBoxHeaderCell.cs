@@ -6,7 +6,8 @@ namespace FirmwareUtility
 {
     /// <summary>
     /// A column header cell that draws a check box; a click on the box toggles it and raises
-    /// OnCheckBoxClicked with the new state.
+    /// OnCheckBoxClicked with the new state. The click comes from the grid's ColumnHeaderMouseClick,
+    /// which both .NET and Mono raise (Mono does not pass header clicks to the header cell).
     /// </summary>
     public class DatagridViewCheckBoxHeaderCell : DataGridViewColumnHeaderCell
     {
@@ -14,6 +15,7 @@ namespace FirmwareUtility
         private Size checkBoxSize;
         private Point cellLocation;
         private bool isChecked = false;
+        private DataGridView clickSource;
 
         public event CheckBoxClickedHandler OnCheckBoxClicked;
 
@@ -40,20 +42,26 @@ namespace FirmwareUtility
             checkBoxLocation = new Point(cellBounds.X + (cellBounds.Width - checkBoxSize.Width) / 2,
                                          cellBounds.Y + (cellBounds.Height - checkBoxSize.Height) / 2);
             cellLocation = cellBounds.Location;
+            if (clickSource != DataGridView)
+            {
+                if (clickSource != null)
+                    clickSource.ColumnHeaderMouseClick -= OnHeaderMouseClick;
+                clickSource = DataGridView;
+                clickSource.ColumnHeaderMouseClick += OnHeaderMouseClick;
+            }
             CheckBoxRenderer.DrawCheckBox(graphics, checkBoxLocation,
                 isChecked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal);
         }
 
-        protected override void OnMouseClick(DataGridViewCellMouseEventArgs e)
+        private void OnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             Point p = new Point(e.X + cellLocation.X, e.Y + cellLocation.Y);
-            if (new Rectangle(checkBoxLocation, checkBoxSize).Contains(p))
+            if (e.ColumnIndex == ColumnIndex && new Rectangle(checkBoxLocation, checkBoxSize).Contains(p))
             {
                 Checked = !isChecked;
                 if (OnCheckBoxClicked != null)
                     OnCheckBoxClicked(isChecked);
             }
-            base.OnMouseClick(e);
         }
     }
 }
