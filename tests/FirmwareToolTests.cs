@@ -355,6 +355,7 @@ namespace FlashMAX.Tests
                 Assert.Equal(new[] { "FlashMAX II Firmware Update Tool", "Version 3.3.0.0", "Dalvarex Systems" },
                     UiDriver.On(about, () => new[] { "lbProduct", "lbVersion", "lbVendor" }.Select(l => Control<Label>(about, l).Text).ToArray()));
                 UiDriver.On(about, () => about.Close());
+                UiDriver.WaitFor(() => UiDriver.On(form, () => about.Modal) ? null : about);
                 UiDriver.On(form, () => Control<Button>(form, "btnCancel").PerformClick());
                 Assert.True(tool.Exited());
             }
