@@ -10,32 +10,12 @@ using Xunit;
 
 namespace FlashMAX.Tests
 {
-    public class FirmwareToolTests
+    public class FirmwareToolTests : SimulatedCards
     {
         static readonly Color MigratedColor = Color.FromArgb(147, 255, 147);
 
-        static string Card(int gw, string keys)
-        {
-            return string.Format("[card]\ngw = {0}\nbus = {1}\n{2}\n", gw, gw + 4, keys.Replace("; ", "\n"));
-        }
-
         const string Production = "devid = 0x41; platters = 1; fw = 60174; latest_fw = 67445; rom = 70012";
         static readonly string ProductionCard = Card(0, Production);
-
-        // The value of a card's key in the state file.
-        static string State(UiDriver tool, int gw, string key)
-        {
-            string[] lines = File.ReadAllLines(tool.StatePath);
-            int card = -1;
-            foreach (string line in lines)
-            {
-                if (line.Trim() == "[card]")
-                    card++;
-                else if (card == gw && line.StartsWith(key + " = "))
-                    return line.Substring(key.Length + 3);
-            }
-            return null;
-        }
 
         static UiDriver Start(string state, out DaltevikFirmwareMigrate form, out DataGridView grid, params string[] args)
         {

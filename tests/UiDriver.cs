@@ -34,7 +34,7 @@ namespace FlashMAX.Tests
             Environment.SetEnvironmentVariable("WELROBEX_STATE", StatePath);
             thread = new Thread(() =>
             {
-                try { program.EntryPoint.Invoke(null, new object[] { args }); }
+                try { program.EntryPoint.Invoke(null, program.EntryPoint.GetParameters().Length == 0 ? null : new object[] { args }); }
                 catch (Exception e) { failure = e; }
             });
             thread.SetApartmentState(ApartmentState.STA);
@@ -52,10 +52,14 @@ namespace FlashMAX.Tests
             owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
         }
 
+        // The program's open windows (read from the test's thread: retried while the UI thread changes them).
         private static List<Form> OpenForms()
         {
-            try { return Application.OpenForms.Cast<Form>().ToList(); }
-            catch (InvalidOperationException) { return new List<Form>(); }
+            for (int attempt = 0; ; attempt++)
+            {
+                try { return Application.OpenForms.Cast<Form>().ToList(); }
+                catch (InvalidOperationException) when (attempt < 50) { Thread.Sleep(10); }
+            }
         }
 
         public static T WaitFor<T>(Func<T> probe, int seconds = 20) where T : class
@@ -73,12 +77,15 @@ namespace FlashMAX.Tests
 
         public T Form<T>() where T : Form
         {
-            return WaitFor(() =>
-            {
-                if (failure != null)
-                    throw new InvalidOperationException("The program failed", failure);
-                return OpenForms().OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible);
-            });
+            return WaitFor(() => Running() ? OpenForms().OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible) : null);
+        }
+
+        // Whether the program runs on: it throws what the program failed with.
+        private bool Running()
+        {
+            if (failure != null)
+                throw new InvalidOperationException("The program failed", failure);
+            return true;
         }
 
         // Runs the action on the control's UI thread (through its window, which has a handle first).
@@ -123,7 +130,7 @@ namespace FlashMAX.Tests
         // Waits for a message box, clicks the button with this text and returns the box's text.
         public string Answer(string button = "OK")
         {
-            Form box = WaitFor(() => OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.IsHandleCreated));
+            Form box = WaitFor(() => Running() ? OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.IsHandleCreated) : null);
             string text = Field<string>(box, "msgbox_text");
             On(box, () => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick());
             WaitFor(() => box.Visible ? null : box);

@@ -1,5 +1,5 @@
 // STAND-IN for WMI (System.Management): only the members that the FlashMAX II tools call.
-// Each query is answered from this machine: /etc/os-release, /sys/block, /proc.
+// Each query is answered from this machine: /etc/os-release, /proc, /sys/block.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -106,6 +106,8 @@ namespace System.Management
             switch (query.ClassName.ToLowerInvariant())
             {
                 case "win32_operatingsystem": return Collection(OperatingSystem());
+                case "win32_processor": return Collection(Processor());
+                case "win32_computersystem": return Collection(ComputerSystem());
                 case "win32_diskdrive": return new ManagementObjectCollection(DiskDrives());
                 default: throw new ManagementException("Invalid class");
             }
@@ -136,7 +138,46 @@ namespace System.Management
             Dictionary<string, string> release = OsRelease();
             string caption;
             release.TryGetValue("PRETTY_NAME", out caption);
-            return new Dictionary<string, object> { { "Caption", caption ?? Environment.OSVersion.ToString() } };
+            return new Dictionary<string, object>
+            {
+                { "Caption", caption ?? Environment.OSVersion.ToString() },
+                { "CSDVersion", null },
+                { "BuildNumber", ProcValue("/proc/sys/kernel/osrelease") },
+            };
+        }
+
+        private static string ProcValue(string file)
+        {
+            return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+        }
+
+        // "key : value" lines of a /proc file
+        private static ILookup<string, string> ProcLines(string file)
+        {
+            return (File.Exists(file) ? File.ReadAllLines(file) : new string[0]).Where(l => l.Contains(":"))
+                .ToLookup(l => l.Substring(0, l.IndexOf(':')).Trim(), l => l.Substring(l.IndexOf(':') + 1).Trim());
+        }
+
+        private static Dictionary<string, object> Processor()
+        {
+            ILookup<string, string> cpuinfo = ProcLines("/proc/cpuinfo");
+            string name = cpuinfo["model name"].FirstOrDefault() ??
+                string.Format("{0} CPU (implementer {1}, part {2})", ProcValue("/proc/sys/kernel/arch"),
+                              cpuinfo["CPU implementer"].FirstOrDefault(), cpuinfo["CPU part"].FirstOrDefault());
+            return new Dictionary<string, object>
+            {
+                { "Name", name },
+                { "NumberOfLogicalProcessors", (uint)cpuinfo["processor"].Count() },
+            };
+        }
+
+        private static Dictionary<string, object> ComputerSystem()
+        {
+            string total = ProcLines("/proc/meminfo")["MemTotal"].FirstOrDefault() ?? "0 kB";
+            return new Dictionary<string, object>
+            {
+                { "TotalPhysicalMemory", ulong.Parse(total.Split(' ')[0]) * 1024 },
+            };
         }
 
         // The block devices that stand for hardware (those with a device link), in name order.

@@ -16,9 +16,9 @@
 #include <string.h>
 #include <ctype.h>
 
-section_t g_global;
-section_t g_cards[MAX_CARDS];
-int g_ncards;
+__thread section_t g_global;
+__thread section_t g_cards[MAX_CARDS];
+__thread int g_ncards;
 
 static void section_clear(section_t *s)
 {
@@ -141,6 +141,7 @@ int state_save(void)
 	free(text);
 	if (rename(tmp, state_path()) != 0)
 		return errno;
+	notify_own_write();
 	return 0;
 }
 
@@ -229,6 +230,14 @@ section_t *card_by_pci(int bus, int dev, int fn)
 		    get_int(&g_cards[i], "function", 0) == fn)
 			return &g_cards[i];
 	return NULL;
+}
+
+/* A partition's key: p0_mode, p1_state, ... */
+const char *part_key(int p, const char *name)
+{
+	static __thread char key[64];
+	snprintf(key, sizeof(key), "p%d_%s", p, name);
+	return key;
 }
 
 /* Gateway letters as the tools name them: 0 -> a, 25 -> z, 26 -> aa. */

@@ -33,7 +33,7 @@ static void *g_mapped[MAX_CARDS * 4];
 #define BEACON_LOCATION 0x500
 #define MAPPED_SIZE 0x1000
 
-static void set_result(welrobex_result *r, int platform_error, const char *fmt, const char *arg)
+void set_result(welrobex_result *r, int platform_error, const char *fmt, const char *arg)
 {
 	if (!r)
 		return;
@@ -48,7 +48,7 @@ static void copy_str(char *dst, size_t size, const char *src)
 }
 
 /* Loads the state and finds the card; a welrobex status for the SDK's calls. */
-static welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card)
+welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card)
 {
 	if (!g_initialized) {
 		set_result(r, 0, "SDK is not initialized", NULL);
@@ -118,11 +118,16 @@ EXPORT int DaltevikGetFirmwareVerAndFlashTypeVerGUI(int gw, int bus, int dev, in
 	return 0;
 }
 
-EXPORT void DaltevikGetNumPlatters(int controller_id, int *no_of_platters)
+EXPORT int DaltevikGetNumPlatters(int controller_id, int *no_of_platters)
 {
 	*no_of_platters = 0;
-	if (state_load() == 0 && card_by_gw(controller_id))
-		*no_of_platters = (int)get_int(card_by_gw(controller_id), "platters", 1);
+	int err = state_load();
+	if (err)
+		return err;
+	if (!card_by_gw(controller_id))
+		return ENODEV;
+	*no_of_platters = (int)get_int(card_by_gw(controller_id), "platters", 1);
+	return 0;
 }
 
 EXPORT int welrobexGetCardStatus(int id, devnode_status_t *status)
@@ -143,13 +148,6 @@ static int is_performance(const section_t *card, int p)
 	char key[32];
 	snprintf(key, sizeof(key), "p%d_mode", p);
 	return strcmp(get_str(card, key, "capacity"), "performance") == 0;
-}
-
-static const char *part_key(int p, const char *name)
-{
-	static char key[64];
-	snprintf(key, sizeof(key), "p%d_%s", p, name);
-	return key;
 }
 
 static int partition_health_code(const section_t *card, int p)

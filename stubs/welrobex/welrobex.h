@@ -168,9 +168,10 @@ typedef struct {
 	int n, cap;
 } section_t;
 
-extern section_t g_global;
-extern section_t g_cards[MAX_CARDS];
-extern int g_ncards;
+/* Each thread reads the state file into its own copy (the programs call from several threads). */
+extern __thread section_t g_global;
+extern __thread section_t g_cards[MAX_CARDS];
+extern __thread int g_ncards;
 
 const char *state_path(void);
 int state_load(void);
@@ -185,5 +186,9 @@ section_t *card_by_gw(int gw);
 section_t *card_by_pci(int bus, int dev, int fn);
 int gw_from_name(const char *name);
 void unix_path(const char *in, char *out, size_t size);
+const char *part_key(int p, const char *name);
+welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card);
+void set_result(welrobex_result *r, int platform_error, const char *fmt, const char *arg);
+void notify_own_write(void);
 
 #endif

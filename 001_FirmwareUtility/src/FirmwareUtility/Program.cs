@@ -1,5 +1,9 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+
+// the snap-in logs through the tool's DaltevikSetEventLog
+[assembly: InternalsVisibleTo("welrobex-snapin")]
 
 namespace FirmwareUtility
 {

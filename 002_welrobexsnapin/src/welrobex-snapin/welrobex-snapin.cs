@@ -12,6 +12,7 @@ namespace fenbeTor
     using System.Runtime.InteropServices;
     using System.Security.Principal;
     using fenbeTor.DataModel;
+    using FirmwareUtility;
 
 
     [SnapInSettings("{44E633D0-04D4-417E-9063-FAAD8CFAD7E0}",

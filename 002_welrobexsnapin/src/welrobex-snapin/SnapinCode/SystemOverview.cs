@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Microsoft.ManagementConsole;
 using fenbeTor.DataModel;
 using fenbeTor.Properties;
-using welrobexSnapIn;
+using static fenbeTor.welrobexSnapIn;
 using Microsoft.Win32;
 
 using System.Management;

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using Microsoft.ManagementConsole;
-using welrobexSnapIn;
+using static fenbeTor.welrobexSnapIn;
 using fenbeTor.Properties;
 
 namespace fenbeTor

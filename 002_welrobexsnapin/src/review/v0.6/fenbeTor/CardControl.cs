@@ -673,7 +673,7 @@ namespace fenbeTor
 					if (mapping.CardName.Equals (Card.Name))
 					{
 						object[] values = null;
-						if (dataModel.OsNewerThanWin7)
+						if (dataModel.OsNewerThanWin7 && partitionMappingDGV.Columns.Contains(storagePool)) // Mono refuses values past the columns, .NET drops them
 						{
 							values = new Object[] {mapping.DalvarexDrive, mapping.WindowsDisk, mapping.LogicalDrive, mapping.StoragePool};
 						}
@@ -692,7 +692,7 @@ namespace fenbeTor
 				
 		private int MeasureColumnWidth(string text)
 		{
-			return TextRenderer.MeasureText(text, logicalDriveCol.InheritedStyle.Font).Width + 20;
+			return TextRenderer.MeasureText(text, logicalDriveCol.InheritedStyle.Font ?? partitionMappingDGV.DefaultCellStyle.Font).Width + 20; // Mono: InheritedStyle lacks the grid's font
 		}
 
 		private void SetParitionDgvWidth(int width)
