@@ -104,14 +104,7 @@ namespace FlashMAX.Tests
             {
                 try
                 {
-                    UiDriver.WaitFor(() =>
-                    {
-                        ProcessStartInfo search = new ProcessStartInfo("xdotool", "search --name \"^" + title + "$\"");
-                        search.UseShellExecute = false;
-                        search.RedirectStandardOutput = true;
-                        using (Process xdotool = Process.Start(search))
-                            return xdotool.StandardOutput.ReadToEnd().Trim() != "" ? title : null;
-                    });
+                    UiDriver.WaitFor(() => UiDriver.Run("xdotool", "search --name \"^" + title + "$\"").Trim() != "" ? title : null);
                 }
                 finally
                 {

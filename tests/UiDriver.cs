@@ -75,9 +75,27 @@ namespace FlashMAX.Tests
             throw new TimeoutException("Nothing came in " + seconds + " s");
         }
 
+        // The program's window of this type, once X shows it (so that clicks reach it).
         public T Form<T>() where T : Form
         {
-            return WaitFor(() => Running() ? OpenForms().OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible) : null);
+            T form = WaitFor(() => Running() ? OpenForms().OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible) : null);
+            string window = "0x" + On(form, () => form.Handle).ToString("x");
+            WaitFor(() => Run("xwininfo", "-id " + window).Contains("IsViewable") ? form : null);
+            return form;
+        }
+
+        // Runs a program and returns what it printed.
+        public static string Run(string program, string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo(program, arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
         }
 
         // Whether the program runs on: it throws what the program failed with.
@@ -109,8 +127,7 @@ namespace FlashMAX.Tests
         public static void Click(Control control, Point point)
         {
             Point screen = On(control, () => control.PointToScreen(point));
-            using (Process xdotool = Process.Start("xdotool", string.Format("mousemove {0} {1} click 1", screen.X, screen.Y)))
-                xdotool.WaitForExit();
+            Run("xdotool", string.Format("mousemove {0} {1} sleep 0.1 click 1", screen.X, screen.Y));
         }
 
         // Clicks the middle of a grid cell (row -1: the column header).
