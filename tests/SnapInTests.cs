@@ -10,86 +10,8 @@ using Xunit;
 
 namespace FlashMAX.Tests
 {
-    public class SnapInTests : SimulatedCards
+    public class SnapInTests : ConsoleDriver
     {
-        static readonly string Bin = Path.GetDirectoryName(typeof(SnapInTests).Assembly.Location);
-        const string SnapInDll = "welrobex-snapin.dll";
-        static bool installed;
-
-        protected const string GoodCard = "devid = 0x41; platters = 1; fw = 67445; latest_fw = 67445; rom = 73841; decker = 2; raw_gb = 2750; " +
-            "temperature = 52; serial = DX2200A00117; model = M2-LP-2200; vendor_spec = DX-M2-2200-LP; p0_mode = capacity; p0_life = 97.5; " +
-            "p0_read_bytes = 1850000000000; p0_disk = 1; p0_drives = E; p0_folders = C:\\mnt\\flash\\";
-
-        // Runs Mono's installutil in the programs' folder, as the snap-in's installer does (it takes /... for options).
-        protected static int InstallUtil(params string[] args)
-        {
-            string installUtil = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "installutil.exe");
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + installUtil + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            start.WorkingDirectory = Bin;
-            using (Process process = Process.Start(start))
-            {
-                process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return process.ExitCode;
-            }
-        }
-
-        // Opens the console on these cards, the snap-in installed; answers the warning the snap-in gives as it loads.
-        protected static UiDriver Open(string state, out ConsoleWindow console, string warning = null)
-        {
-            if (!installed)
-                Assert.Equal(0, InstallUtil(SnapInDll));
-            installed = true;
-            Common.refreshFromCard = false; // as a new console process starts: the last test's card view set it
-            var host = new UiDriver(typeof(ConsoleWindow).Assembly, state);
-            if (warning != null)
-                Assert.Equal(warning, host.Answer());
-            console = host.Form<ConsoleWindow>();
-            return host;
-        }
-
-        protected static TreeNode Node(ConsoleWindow console, params string[] path)
-        {
-            TreeView tree = UiDriver.Field<TreeView>(console, "tree");
-            return UiDriver.On(tree, () =>
-            {
-                TreeNodeCollection nodes = tree.Nodes;
-                TreeNode node = null;
-                foreach (string name in path)
-                {
-                    node = nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == name);
-                    if (node == null)
-                        return null;
-                    nodes = node.Nodes;
-                }
-                return node;
-            });
-        }
-
-        // Clicks the node of the tree, and waits for its view.
-        protected static T Select<T>(ConsoleWindow console, params string[] path) where T : Control
-        {
-            TreeView tree = UiDriver.Field<TreeView>(console, "tree");
-            TreeNode node = UiDriver.WaitFor(() => Node(console, path));
-            Rectangle bounds = UiDriver.On(tree, () => node.Bounds);
-            UiDriver.Click(tree, new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
-            Panel view = UiDriver.Field<Panel>(console, "viewPanel");
-            return UiDriver.WaitFor(() => UiDriver.On(view, () => view.Controls.OfType<T>().FirstOrDefault()));
-        }
-
-        protected static string Text(Control owner, string field)
-        {
-            Control control = UiDriver.Field<Control>(owner, field);
-            return UiDriver.On(control, () => control.Text);
-        }
-
-        protected static string[] Row(DataGridView grid, int row)
-        {
-            return UiDriver.On(grid, () => grid.Rows[row].Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)).ToArray());
-        }
-
         // Starts the console (mmc.exe) as its own process on these cards; the window whose title is given
         // must come. (Mono's registry is read once by a process: installutil's changes reach a new one.)
         static void ConsoleProcessShows(string title)

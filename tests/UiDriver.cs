@@ -150,7 +150,7 @@ namespace FlashMAX.Tests
             Form box = WaitFor(() => Running() ? OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.IsHandleCreated) : null);
             string text = Field<string>(box, "msgbox_text");
             On(box, () => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick());
-            WaitFor(() => box.Visible ? null : box);
+            WaitFor(() => box.Visible || box.Modal ? null : box); // its modal loop has ended: what comes next runs in the window's own
             return text;
         }
 
@@ -160,12 +160,18 @@ namespace FlashMAX.Tests
             return thread.Join(seconds * 1000);
         }
 
-        // Closes what the program still has open, answering (No, Cancel or OK) what it asks on the way.
+        // Closes what the program still has open, dialogs first, answering (No, Cancel or OK) what it asks on the way.
         public void Dispose()
         {
-            foreach (Form form in OpenForms())
+            foreach (Form form in Enumerable.Reverse(OpenForms()))
                 if (!form.IsDisposed && form.GetType().Name != "MessageBoxForm")
-                    try { form.BeginInvoke((Action)(() => form.Close())); } catch (Exception) { }
+                    try
+                    {
+                        form.BeginInvoke((Action)(() => form.Close()));
+                        for (int wait = 0; wait < 20 && form.Visible && !form.IsDisposed; wait++)
+                            Thread.Sleep(100);
+                    }
+                    catch (Exception) { }
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!thread.Join(100) && DateTime.Now < end)
             {

@@ -96,12 +96,24 @@ namespace Microsoft.ManagementConsole
         public SnapInImageList SmallImages { get; private set; }
         public SnapInImageList LargeImages { get; private set; }
 
-        /// <summary>Runs the delegate on the console's thread.</summary>
+        private bool shutDown;
+
+        /// <summary>
+        /// Runs the delegate on the console's thread. Once the console has shut the snap-in down it is
+        /// refused, also while it waits for the console's thread (which may wait for the caller then).
+        /// </summary>
         public object Invoke(Delegate method, params object[] args)
         {
-            if (Console != null && Console.InvokeRequired)
-                return Console.Invoke(method, args);
-            return method.DynamicInvoke(args);
+            if (shutDown)
+                throw new InvalidOperationException("The console has shut the snap-in down.");
+            if (Console == null || !Console.InvokeRequired)
+                return method.DynamicInvoke(args);
+            Func<object> call = () => shutDown ? null : method.DynamicInvoke(args);
+            IAsyncResult result = Console.BeginInvoke(call, null);
+            while (!result.AsyncWaitHandle.WaitOne(100))
+                if (shutDown)
+                    throw new InvalidOperationException("The console has shut the snap-in down.");
+            return Console.EndInvoke(result);
         }
 
         protected virtual void OnShutdown(AsyncStatus status)
@@ -110,6 +122,7 @@ namespace Microsoft.ManagementConsole
 
         internal void Shutdown(AsyncStatus status)
         {
+            shutDown = true;
             OnShutdown(status);
         }
 

@@ -400,13 +400,22 @@ static void forget_known(void)
 	g_known_n = -1;
 }
 
-void notify_own_write(void)
+static void take_as_known(void)
+{
+	forget_known();
+	g_known = state_snapshot(&g_known_n, g_known_gw, g_known_card);
+}
+
+/* The watcher waits while this process writes the state file, then takes what it wrote as known. */
+void own_write_begin(void)
 {
 	pthread_mutex_lock(&g_watch_lock);
-	if (g_watching) {
-		forget_known();
-		g_known = state_snapshot(&g_known_n, g_known_gw, g_known_card);
-	}
+}
+
+void own_write_end(void)
+{
+	if (g_watching)
+		take_as_known();
 	pthread_mutex_unlock(&g_watch_lock);
 }
 
@@ -425,8 +434,8 @@ static void *watch(void *unused)
 		usleep(300000);
 		int n, gws[MAX_CARDS], events = 0, reasons[2 * MAX_CARDS], ids[2 * MAX_CARDS];
 		char *cards[MAX_CARDS];
-		char *now = state_snapshot(&n, gws, cards);
 		pthread_mutex_lock(&g_watch_lock);
+		char *now = state_snapshot(&n, gws, cards);
 		if (now && g_known && strcmp(now, g_known) != 0) {
 			for (int i = 0; i < n; i++) {
 				int k = index_of(gws[i], g_known_gw, g_known_n);
@@ -461,8 +470,10 @@ EXPORT int welrobexRegisterDevAppEvent(dev_event_cb callback, void *context)
 		return EINVAL;
 	g_callback = callback;
 	g_context = context;
+	pthread_mutex_lock(&g_watch_lock);
 	g_watching = 1;
-	notify_own_write();
+	take_as_known();
+	pthread_mutex_unlock(&g_watch_lock);
 	return pthread_create(&g_watcher, NULL, watch, NULL);
 }
 

@@ -126,23 +126,26 @@ static char *render(const section_t *global, const section_t *cards, int ncards)
 	return buf;
 }
 
+/* Writes the state; the device-change watcher takes it as known (no notification of one's own writes). */
 int state_save(void)
 {
 	char *text = render(&g_global, g_cards, g_ncards);
 	char tmp[4096];
+	int err = 0;
 	snprintf(tmp, sizeof(tmp), "%s.tmp", state_path());
+	own_write_begin();
 	FILE *f = fopen(tmp, "w");
-	if (!f) {
-		free(text);
-		return errno;
+	if (f) {
+		fputs(text, f);
+		fclose(f);
+		if (rename(tmp, state_path()) != 0)
+			err = errno;
+	} else {
+		err = errno;
 	}
-	fputs(text, f);
-	fclose(f);
 	free(text);
-	if (rename(tmp, state_path()) != 0)
-		return errno;
-	notify_own_write();
-	return 0;
+	own_write_end();
+	return err;
 }
 
 /* Reads the state file into a private copy and renders it: the watcher compares these. */

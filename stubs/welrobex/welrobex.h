@@ -189,6 +189,7 @@ void unix_path(const char *in, char *out, size_t size);
 const char *part_key(int p, const char *name);
 welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card);
 void set_result(welrobex_result *r, int platform_error, const char *fmt, const char *arg);
-void notify_own_write(void);
+void own_write_begin(void);
+void own_write_end(void);
 
 #endif

@@ -13,18 +13,30 @@ namespace Microsoft.ManagementConsole.Host
 {
     public class ConsoleWindow : Form
     {
-        private readonly List<SnapIn> snapIns;
+        private List<SnapIn> snapIns = new List<SnapIn>();
         private TreeView tree;
         private Panel viewPanel;
         private FlowLayoutPanel actionsPanel;
         private ToolStripStatusLabel statusText;
-        private Control viewControl;
+        private readonly Dictionary<ScopeNode, Control> views = new Dictionary<ScopeNode, Control>();
         private bool syncing;
 
-        public ConsoleWindow(List<SnapIn> snapIns)
+        public ConsoleWindow()
         {
-            this.snapIns = snapIns;
             InitializeComponent();
+        }
+
+        // The console's window (and its thread's message queue) exists first, then it loads the snap-ins, as MMC does.
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            snapIns = LoadRegisteredSnapIns();
+            if (snapIns.Count == 0)
+            {
+                MessageBox.Show(this, "No snap-in is registered: register one with installutil.", "Console");
+                Close();
+                return;
+            }
             foreach (SnapIn snapIn in snapIns)
             {
                 snapIn.Console = this;
@@ -35,15 +47,12 @@ namespace Microsoft.ManagementConsole.Host
                 tree.Nodes.Add(NewTreeNode(snapIn.RootNode));
             }
             tree.ExpandAll();
-            if (tree.Nodes.Count > 0)
-            {
-                tree.SelectedNode = tree.Nodes[0];
-                Text = "Console Root - " + tree.Nodes[0].Text;
-            }
+            tree.SelectedNode = tree.Nodes[0];
+            Text = "Console Root - " + tree.Nodes[0].Text;
         }
 
         /// <summary>Creates the snap-ins that installutil registered.</summary>
-        public static List<SnapIn> LoadRegisteredSnapIns()
+        private static List<SnapIn> LoadRegisteredSnapIns()
         {
             List<SnapIn> loaded = new List<SnapIn>();
             using (RegistryKey registered = Registry.LocalMachine.OpenSubKey(SnapInInstaller.SnapInsKey))
@@ -109,6 +118,7 @@ namespace Microsoft.ManagementConsole.Host
             TreeNode stillThere = selected == null ? null : FindTreeNode(tree.Nodes, selected);
             tree.SelectedNode = stillThere ?? treeNode;
             syncing = false;
+            BeginInvoke((MethodInvoker)ForgetRemovedViews);
             if (stillThere == null)
                 BeginInvoke((System.Action<ScopeNode>)ShowNode, node);
             else if (selected == node)
@@ -127,14 +137,17 @@ namespace Microsoft.ManagementConsole.Host
             ShowActions(node);
         }
 
-        // Creates the node's default form view: the view, its control, then both are initialized.
+        // Shows the node's default form view; the first time, creates it: the view, its control, then both
+        // are initialized. A view stays while its node does (the snap-in keeps its control to refresh it).
         private void ShowView(ScopeNode node)
         {
-            if (viewControl != null)
+            foreach (Control shown in viewPanel.Controls)
+                shown.Visible = false;
+            Control viewControl;
+            if (views.TryGetValue(node, out viewControl))
             {
-                viewPanel.Controls.Remove(viewControl);
-                viewControl.Dispose();
-                viewControl = null;
+                viewControl.Visible = true;
+                return;
             }
             if (node.ViewDescriptions.Count == 0)
                 return;
@@ -146,11 +159,26 @@ namespace Microsoft.ManagementConsole.Host
             view.Control = viewControl;
             view.ScopeNode = node;
             viewControl.Dock = DockStyle.Fill;
+            views[node] = viewControl;
             viewPanel.Controls.Add(viewControl);
             IFormViewControl formViewControl = viewControl as IFormViewControl;
             if (formViewControl != null)
                 formViewControl.Initialize(view);
             view.Initialize(NewStatus());
+        }
+
+        // The views of nodes that left the tree go with them.
+        private void ForgetRemovedViews()
+        {
+            foreach (ScopeNode node in new List<ScopeNode>(views.Keys))
+            {
+                if (FindTreeNode(tree.Nodes, node) == null)
+                {
+                    viewPanel.Controls.Remove(views[node]);
+                    views[node].Dispose();
+                    views.Remove(node);
+                }
+            }
         }
 
         private void ShowActions(ScopeNode node)
