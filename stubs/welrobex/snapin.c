@@ -149,7 +149,7 @@ EXPORT welrobex_status welrobex_controller_set_bootable(int controller_id, int c
 		return WELROBEX_STATUS_CONTROLLER_STATE_ERROR;
 	}
 	set_str(card, "bootable", "%d", config == BOOTABLE_ENABLE);
-	return state_save() == 0 ? WELROBEX_STATUS_SUCCESS : WELROBEX_STATUS_PLATFORM_ERROR;
+	return saved(result);
 }
 
 /* A reconfigured drive is a new, empty disk: no data, no volume, no storage pool. */
@@ -184,16 +184,6 @@ static welrobex_status config_card(int controller_id, welrobex_result *result, s
 	const char *fail = get_str(*card, "fail_config", NULL);
 	if (fail) {
 		set_result(result, EIO, "%s", fail);
-		return WELROBEX_STATUS_PLATFORM_ERROR;
-	}
-	return WELROBEX_STATUS_SUCCESS;
-}
-
-static welrobex_status saved(welrobex_result *result)
-{
-	int err = state_save();
-	if (err) {
-		set_result(result, err, "Unable to write the card state: %s", strerror(err));
 		return WELROBEX_STATUS_PLATFORM_ERROR;
 	}
 	return WELROBEX_STATUS_SUCCESS;

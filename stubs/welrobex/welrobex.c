@@ -70,6 +70,17 @@ welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card)
 	return WELROBEX_STATUS_SUCCESS;
 }
 
+/* Writes the changed state; a welrobex status for the SDK's calls. */
+welrobex_status saved(welrobex_result *result)
+{
+	int err = state_save();
+	if (err) {
+		set_result(result, err, "Unable to write the card state: %s", strerror(err));
+		return WELROBEX_STATUS_PLATFORM_ERROR;
+	}
+	return WELROBEX_STATUS_SUCCESS;
+}
+
 EXPORT int DaltevikGetGWIDandPCI(card_data_t **cardData)
 {
 	int err = state_load();
@@ -379,12 +390,7 @@ EXPORT welrobex_status welrobex_controller_do_firmware_update_ex(int controller_
 		set_str(card, "rom", "%ld", revision_from_name(path, "-"));
 	else
 		set_str(card, "fw", "%ld", revision_from_name(path, "svn"));
-	int err = state_save();
-	if (err) {
-		set_result(result, err, "Unable to write the card state: %s", strerror(err));
-		return WELROBEX_STATUS_PLATFORM_ERROR;
-	}
-	return WELROBEX_STATUS_SUCCESS;
+	return saved(result);
 }
 
 EXPORT int welrobex_controller_do_nor_migration_from_v6_to_v5(int gwID, welrobex_result *result)
@@ -394,12 +400,7 @@ EXPORT int welrobex_controller_do_nor_migration_from_v6_to_v5(int gwID, welrobex
 	if (st != WELROBEX_STATUS_SUCCESS)
 		return st;
 	set_str(card, "nor", "v5");
-	int err = state_save();
-	if (err) {
-		set_result(result, err, "Unable to write the card state: %s", strerror(err));
-		return WELROBEX_STATUS_PLATFORM_ERROR;
-	}
-	return WELROBEX_STATUS_SUCCESS;
+	return saved(result);
 }
 
 /* Maps the card's memory: a block per card whose beacon word is at 0x500. */

@@ -188,6 +188,7 @@ int gw_from_name(const char *name);
 void unix_path(const char *in, char *out, size_t size);
 const char *part_key(int p, const char *name);
 welrobex_status sdk_card(int gw, welrobex_result *r, section_t **card);
+welrobex_status saved(welrobex_result *result);
 void set_result(welrobex_result *r, int platform_error, const char *fmt, const char *arg);
 void own_write_begin(void);
 void own_write_end(void);
