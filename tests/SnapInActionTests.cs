@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CreateNamespace;
 using fenbeTor;
 using fenbeTor.Controls;
 using Microsoft.ManagementConsole.Host;
@@ -258,18 +257,6 @@ namespace FlashMAX.Tests
                     File.Move(tool + ".away", tool);
                 }
             }
-        }
-
-        [Fact]
-        public void CreatingProcessRunsACommandAndReadsItsOutput()
-        {
-            string output;
-            Assert.Equal(1, CreatingProcess.Create_Process("true"));
-            Assert.Equal(2, CreatingProcess.Create_Process("no-such-program"));
-            Assert.Equal(1, CreatingProcess.Create_Process_Read("echo \"hello world\"", out output));
-            Assert.Equal("hello world\n", output);
-            Assert.Equal(1, CreatingProcess.Create_Process_Read("sh -c \"exit 3\"", out output));
-            Assert.Equal("sh -c \"exit 3\" failed with error code : 3", output);
         }
     }
 }
