@@ -1670,7 +1670,7 @@ namespace FirmwareUtility
             return 0;
         }
 
-        private int DaltevikGwNameToId(string gwname)
+        internal static int DaltevikGwNameToId(string gwname)
         {
             int i = 0;
 
@@ -1691,7 +1691,7 @@ namespace FirmwareUtility
 
             else return -1;
         }
-        private string DaltevikGwIdToName(int gwid)
+        internal static string DaltevikGwIdToName(int gwid)
         {
             int x;
             string gwname = string.Empty;

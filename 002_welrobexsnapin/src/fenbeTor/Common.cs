@@ -601,10 +601,7 @@ namespace fenbeTor
 
         public static string cardCharNameFromGW(int gw)
         {
-            int x = gw / 26;
-            if (x != 0)
-                return Convert.ToChar(x - 1 + 'a').ToString() + Convert.ToChar(gw % 26 + 'a');
-            return Convert.ToChar(gw + 'a').ToString();
+            return FirmwareUtility.DaltevikFirmwareMigrate.DaltevikGwIdToName(gw);
         }
 
         public static string cardNameFromGW(int gw)
@@ -616,11 +613,7 @@ namespace fenbeTor
         public static int cardGWFromName(string name)
         {
             string letters = name.StartsWith("welrobex") ? name.Substring("welrobex".Length) : name;
-            if (letters.Length == 1 && letters[0] >= 'a' && letters[0] <= 'z')
-                return letters[0] - 'a';
-            if (letters.Length == 2 && letters[0] >= 'a' && letters[0] <= 'z' && letters[1] >= 'a' && letters[1] <= 'z')
-                return letters[1] - 'a' + 26 * (letters[0] - 'a' + 1);
-            return -1;
+            return FirmwareUtility.DaltevikFirmwareMigrate.DaltevikGwNameToId(letters);
         }
 
         #endregion
