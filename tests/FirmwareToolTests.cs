@@ -200,7 +200,8 @@ namespace FlashMAX.Tests
         {
             DaltevikFirmwareMigrate form;
             DataGridView grid;
-            using (var tool = Start(Card(0, "devid = 0x41; platters = 1; fw = 67445; latest_fw = 67445"), out form, out grid))
+            // Its gateway id is not its place in the list.
+            using (var tool = Start(Card(3, "devid = 0x41; platters = 1; fw = 67445; latest_fw = 67445"), out form, out grid))
             {
                 UiDriver.On(form, () => Control<CheckBox>(form, "ckbDegrade").Checked = true);
                 Assert.Equal("60174", Cell(grid, 0, "New"));
@@ -214,7 +215,7 @@ namespace FlashMAX.Tests
                 Assert.Equal("Restart Required", Cell(grid, 0, "Status"));
                 using (RegistryKey runOnce = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce", true))
                 {
-                    Assert.Equal(Application.ExecutablePath + " downgrade 4:0.0 ", runOnce.GetValue("welrobexMigrateDowngrade"));
+                    Assert.Equal(Application.ExecutablePath + " downgrade 7:0.0 ", runOnce.GetValue("welrobexMigrateDowngrade"));
                     runOnce.DeleteValue("welrobexMigrateDowngrade");
                 }
                 using (RegistryKey drive = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\services\\vgcm\\Parameters\\vgcdrive", true))

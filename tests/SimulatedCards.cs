@@ -12,15 +12,15 @@ namespace FlashMAX.Tests
             return string.Format("[card]\ngw = {0}\nbus = {1}\n{2}\n", gw, gw + 4, keys.Replace("; ", "\n"));
         }
 
-        // The value of a card's key in the state file.
-        protected static string State(UiDriver tool, int gw, string key)
+        // The value of a key of the card at this place in the state file.
+        protected static string State(UiDriver tool, int place, string key)
         {
             int card = -1;
             foreach (string line in File.ReadAllLines(tool.StatePath))
             {
                 if (line.Trim() == "[card]")
                     card++;
-                else if (card == gw && line.StartsWith(key + " = "))
+                else if (card == place && line.StartsWith(key + " = "))
                     return line.Substring(key.Length + 3);
             }
             return null;

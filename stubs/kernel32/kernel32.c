@@ -124,10 +124,11 @@ static void set_inherit(int fd, int inherit)
 
 EXPORT int CreatePipe(handle_t **read_end, handle_t **write_end, security_attributes_t *attributes, uint32_t size)
 {
-	(void)size;
 	int fds[2];
 	if (pipe(fds) != 0)
 		return 0;
+	if (size)
+		fcntl(fds[1], F_SETPIPE_SZ, (int)size);
 	int inherit = attributes && attributes->bInheritHandle;
 	set_inherit(fds[0], inherit);
 	set_inherit(fds[1], inherit);

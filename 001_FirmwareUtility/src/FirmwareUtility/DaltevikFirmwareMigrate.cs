@@ -1561,7 +1561,7 @@ namespace FirmwareUtility
                         cardType = new StringBuilder("lp");
 
                     DaltevikGetFirmwareVerAndFlashTypeVerGUI(c.gwIds[i], c.pciBuses[i], Dmn, Fn, isB4, ref gwRTLVersion, ref sdRTLVersion, ref flashId, ref beacon, devId);
-                    DaltevikGetNumPlatters(i, ref no_of_platters);
+                    DaltevikGetNumPlatters(c.gwIds[i], ref no_of_platters);
 
                     string status = DaltevikGetDeviceStatus(c.gwIds[i]);
 
