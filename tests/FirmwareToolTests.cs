@@ -249,6 +249,7 @@ namespace FlashMAX.Tests
             DataGridView grid;
             using (var tool = Start(Card(0, "devid = 0x50; platters = 1; fw = 60174; latest_fw = 67445; rom = 73841"), out form, out grid))
             {
+                DateTime start = DateTime.Now;
                 UiDriver.On(form, () => Control<CheckBox>(form, "ckbDegrade").Checked = true);
                 UiDriver.Click(grid, 0, 0);
                 UiDriver.Post(form, () => Control<Button>(form, "btnUpgrade").PerformClick());
@@ -256,6 +257,8 @@ namespace FlashMAX.Tests
                 Assert.Equal("Downgrade not supported for device welrobexa", tool.Answer());
                 WaitForText(Control<Label>(form, "lbErrorMessage"), "Downgrade not supported for device welrobexa");
                 WaitForFlashing(form);
+                // Nothing is flashed after the refusal.
+                Assert.Equal("Downgrade not supported for device welrobexa", UiDriver.LastEvent("Welrobex-Migrate", start).Message);
                 Assert.Equal("60174", State(tool, 0, "fw"));
             }
         }

@@ -1879,6 +1879,7 @@ namespace FirmwareUtility
                         DaltevikSetEventLog(txt, EventLogEntryType.Error);
                         DaltevikEnableControls(true);
                         DaltevikEnableControl(btnUpgrade, false);
+                        return;
                     }
 
                 }
