@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Threading.Tasks;
 using CreateNamespace;
 using fenbeTor.Controls;
 using Xunit;
@@ -17,6 +18,17 @@ namespace FlashMAX.Tests
             Assert.Equal("hello world\n", output);
             Assert.Equal(1, CreatingProcess.Create_Process_Read("sh -c \"exit 3\"", out output));
             Assert.Equal("sh -c \"exit 3\" failed with error code : 3", output);
+            // Its input is empty and ends; it may write nothing, or more than the pipe holds.
+            Assert.Equal("", ReadWithin20s("cat"));
+            Assert.EndsWith("\n49999\n50000\n", ReadWithin20s("seq 1 50000"));
+        }
+
+        static string ReadWithin20s(string command)
+        {
+            string output = null;
+            Task run = Task.Run(() => Assert.Equal(1, CreatingProcess.Create_Process_Read(command, out output)));
+            Assert.True(run.Wait(20000), command + " did not end");
+            return output;
         }
 
         [Fact]
@@ -28,6 +40,7 @@ namespace FlashMAX.Tests
             Color color = Color.FromArgb(200, 100, 60, 20);
             Assert.Equal(color, ColorManager.StepColor(color, 100));
             Assert.Equal(Color.FromArgb(200, 50, 30, 10), ColorManager.StepColor(color, 50));
+            Assert.Equal(Color.FromArgb(200, 177, 157, 137), ColorManager.StepColor(color, 150));
         }
     }
 }

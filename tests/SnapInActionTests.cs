@@ -91,9 +91,18 @@ namespace FlashMAX.Tests
                 Press(view, "modifyPart2Btn");
                 CreateModifyPartitionForm dialog = host.Form<CreateModifyPartitionForm>();
                 UiDriver.On(dialog, () => UiDriver.Field<RadioButton>(dialog, "maxPerformanceRB").Checked = true);
-                Press(dialog, "okBtn");
-                Assert.StartsWith("All the data from partition \"welrobexa1\" will be lost.", host.Answer("Yes"));
-                UiDriver.WaitFor(() => State(host, 0, "p1_mode") == "performance" ? host : null);
+                Control.CheckForIllegalCrossThreadCalls = true; // as under a debugger on Windows: the dialog is closed on its own thread
+                try
+                {
+                    Press(dialog, "okBtn");
+                    Assert.StartsWith("All the data from partition \"welrobexa1\" will be lost.", host.Answer("Yes"));
+                    UiDriver.WaitFor(() => State(host, 0, "p1_mode") == "performance" ? host : null);
+                    UiDriver.WaitFor(() => UiDriver.On(view, () => dialog.Visible) ? null : view);
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
                 UiDriver.WaitFor(() => Row(UiDriver.Field<DataGridView>(view, "partitionsDGV"), 1)[2] == Common.MODE_MAX_PERFORMANCE_STR ? view : null);
                 Assert.Equal("capacity", State(host, 0, "p0_mode"));
             }
@@ -185,6 +194,11 @@ namespace FlashMAX.Tests
                 UiDriver.WaitFor(() => Text(view, "temperatureLB") == "61" ? view : null);
                 File.AppendAllText(host.StatePath, Card(1, GoodCard));
                 UiDriver.WaitFor(() => Node(console, "FlashMAX II Manager", Environment.MachineName, "welrobexb"));
+                // A card that leaves takes its view along, and the view's performance timer.
+                System.Threading.Timer timer = UiDriver.Field<System.Threading.Timer>(view, "perfTimer");
+                File.WriteAllText(host.StatePath, Card(1, GoodCard));
+                UiDriver.WaitFor(() => UiDriver.On(console, () => view.IsDisposed) ? view : null);
+                Assert.Throws<ObjectDisposedException>(() => timer.Change(0, 1000));
             }
         }
 

@@ -137,6 +137,16 @@ EXPORT int CreatePipe(handle_t **read_end, handle_t **write_end, security_attrib
 	return 1;
 }
 
+/* Closes a pipe end. */
+EXPORT int CloseHandle(handle_t *handle)
+{
+	if (!handle || handle->pid)
+		return 0;
+	close(handle->fd);
+	free(handle);
+	return 1;
+}
+
 EXPORT int SetHandleInformation(handle_t *handle, int32_t mask, uint32_t flags)
 {
 	if (!handle || handle->pid)

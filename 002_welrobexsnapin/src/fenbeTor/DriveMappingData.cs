@@ -217,6 +217,8 @@ namespace fenbeTor
             Int32 rc = Common.DaltevikGetMountedDrives_Func(diskNum, ref mDrives);
             if (rc != 0)
             {
+                mountedDrivesList = null;
+                mountedFoldersList = null;
                 return false;
             }
 

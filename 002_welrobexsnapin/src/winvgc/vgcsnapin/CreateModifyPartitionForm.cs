@@ -335,7 +335,7 @@ namespace fenbeTor
             // Invoke the modify method
             Card.modifyCardSettings(this, newMode, partitionNumber, this.DialogMode);
 
-            Close();
+            Invoke((MethodInvoker)Close);
         }
 
         private void getNewCardSettings()

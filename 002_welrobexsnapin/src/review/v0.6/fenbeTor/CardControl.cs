@@ -192,7 +192,7 @@ namespace fenbeTor
 					if (cardDiskMapping.CardName == this.Card.Name)
 					{
 						temp = cardDiskMapping.WindowsDisk.Substring(12, cardDiskMapping.WindowsDisk.Length - 12);
-						if (instances[j].Contains(temp))
+						if (instances[j].Split(' ')[0] == temp)
 						{
 							this.cardPerfMonMappingList.Add(new CardPerfMonMapping(cardDiskMapping.DalvarexDrive, cardDiskMapping.WindowsDisk,  instances[j]));
 						}
@@ -200,6 +200,9 @@ namespace fenbeTor
 				}
 			}
 		}
+
+		// The counters are set up on the UI thread and read by the timer's: one at a time.
+		private readonly object perfLock = new object();
 
 		PerformanceCounter readPerSecCounter = null;
 		PerformanceCounter writePerSecCounter = null;
@@ -268,79 +271,85 @@ namespace fenbeTor
 		private bool SetupPerformanceCounter ()
 		{
 			bool returnResult=true;
-			try
+			lock (perfLock)
 			{
-				initCardPerfMonMapping();
-
-				int vdiskNum = 0;
-				ClearCounters();
-
-				if (cardPerfMonMappingList != null)
+				try
 				{
-					for (int i = 0; i < cardPerfMonMappingList.Count; i++)
+					initCardPerfMonMapping();
+
+					int vdiskNum = 0;
+					ClearCounters();
+
+					if (cardPerfMonMappingList != null)
 					{
-						CardPerfMonMapping cardPerfMonMapping = cardPerfMonMappingList[i];
-						vdiskNum = int.Parse(cardPerfMonMappingList[i].DalvarexDrive.Substring(Card.Name.Length, cardPerfMonMappingList[i].DalvarexDrive.Length - Card.Name.Length));
-						currentInstance = cardPerfMonMappingList[i].PerfMonInstance;
-						if (vdiskNum == 0)
+						for (int i = 0; i < cardPerfMonMappingList.Count; i++)
 						{
-							readPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Reads/sec", currentInstance);
-							writePerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Writes/sec", currentInstance);
+							CardPerfMonMapping cardPerfMonMapping = cardPerfMonMappingList[i];
+							vdiskNum = int.Parse(cardPerfMonMappingList[i].DalvarexDrive.Substring(Card.Name.Length, cardPerfMonMappingList[i].DalvarexDrive.Length - Card.Name.Length));
+							currentInstance = cardPerfMonMappingList[i].PerfMonInstance;
+							if (vdiskNum == 0)
+							{
+								readPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Reads/sec", currentInstance);
+								writePerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Writes/sec", currentInstance);
 
-							readBytesPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Read Bytes/sec", currentInstance);
-							writeBytesPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Write Bytes/sec", currentInstance);
-						}
-						else if (vdiskNum == 1)
-						{
-							readPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Reads/sec", currentInstance);
-							writePerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Writes/sec", currentInstance);
+								readBytesPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Read Bytes/sec", currentInstance);
+								writeBytesPerSecCounter = new PerformanceCounter("PhysicalDisk", "Disk Write Bytes/sec", currentInstance);
+							}
+							else if (vdiskNum == 1)
+							{
+								readPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Reads/sec", currentInstance);
+								writePerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Writes/sec", currentInstance);
 
-							readBytesPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Read Bytes/sec", currentInstance);
-							writeBytesPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Write Bytes/sec", currentInstance);
+								readBytesPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Read Bytes/sec", currentInstance);
+								writeBytesPerSecCounter2 = new PerformanceCounter("PhysicalDisk", "Disk Write Bytes/sec", currentInstance);
+							}
 						}
 					}
 				}
-			}
-			catch (Exception ex)
-			{
-				returnResult=false;
-			  Common.logToResults ("Failed to Initialize Performance Charts with Exception: " + ex.ToString ());
+				catch (Exception ex)
+				{
+					returnResult=false;
+				  Common.logToResults ("Failed to Initialize Performance Charts with Exception: " + ex.ToString ());
+				}
 			}
 			return returnResult;
 		}
 
 		private void perfTimer_Tick(object state)
 		{
-			try
+			lock (perfLock)
 			{
-				if (Card != null && Card.DalvarexSnapInView != null && !Card.DalvarexSnapInView.ConfigureInProgress)
+				try
 				{
-					if (readBytesPerSecCounter != null)
+					if (Card != null && Card.DalvarexSnapInView != null && !Card.DalvarexSnapInView.ConfigureInProgress)
 					{
-						chartBandwidthPartition1.AddValue((decimal)readBytesPerSecCounter.NextValue());
-						chartBandwidthPartition1.AddValue2((decimal)writeBytesPerSecCounter.NextValue());
-
-						chartIOpsPartition1.AddValue((decimal)readPerSecCounter.NextValue());
-						chartIOpsPartition1.AddValue2((decimal)writePerSecCounter.NextValue());
-					}
-
-					if (Card.NumberOfPartitions > 1)
-					{
-						if (readBytesPerSecCounter2 != null)
+						if (readBytesPerSecCounter != null)
 						{
-							chartBandwidthPartition2.AddValue((decimal)readBytesPerSecCounter2.NextValue());
-							chartBandwidthPartition2.AddValue2((decimal)writeBytesPerSecCounter2.NextValue());
+							chartBandwidthPartition1.AddValue((decimal)readBytesPerSecCounter.NextValue());
+							chartBandwidthPartition1.AddValue2((decimal)writeBytesPerSecCounter.NextValue());
 
-							chartIOpsPartition2.AddValue((decimal)readPerSecCounter2.NextValue());
-							chartIOpsPartition2.AddValue2((decimal)writePerSecCounter2.NextValue());
+							chartIOpsPartition1.AddValue((decimal)readPerSecCounter.NextValue());
+							chartIOpsPartition1.AddValue2((decimal)writePerSecCounter.NextValue());
+						}
+
+						if (Card.NumberOfPartitions > 1)
+						{
+							if (readBytesPerSecCounter2 != null)
+							{
+								chartBandwidthPartition2.AddValue((decimal)readBytesPerSecCounter2.NextValue());
+								chartBandwidthPartition2.AddValue2((decimal)writeBytesPerSecCounter2.NextValue());
+
+								chartIOpsPartition2.AddValue((decimal)readPerSecCounter2.NextValue());
+								chartIOpsPartition2.AddValue2((decimal)writePerSecCounter2.NextValue());
+							}
 						}
 					}
 				}
-			}
-			catch (Exception e)
-			{
-				Common.logToResults ("Refreshing Performance Counter since got Exception: " + e.ToString ());
-				SetupPerformanceCounter();
+				catch (Exception e)
+				{
+					Common.logToResults ("Refreshing Performance Counter since got Exception: " + e.ToString ());
+					SetupPerformanceCounter();
+				}
 			}
 		}
 		#region IFormViewControl Members
@@ -362,7 +371,7 @@ namespace fenbeTor
 				deviceMappingGB.Width = partitionMappingDGV.Width + 20;
 			}
 
-			if (SetupPerformanceCounter())
+			if (SetupPerformanceCounter() && perfTimer == null)
 			{
 				perfTimer = new System.Threading.Timer(perfTimer_Tick, null, 0, 1000); // 1 second update time 
 			}
@@ -1113,6 +1122,13 @@ namespace fenbeTor
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                if (perfTimer != null)
+                    perfTimer.Dispose();
+                lock (perfLock)
+                    ClearCounters();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -36,10 +36,10 @@ namespace fenbeTor.Controls
 				int edit_alpha;
 				edit_alpha = Math.Min(alpha, 200);
 
-				double saturation_amount = (Math.Max(alpha, 0) - 100.0) / 100.0;
+				double saturation_amount = (Math.Max(edit_alpha, 0) - 100.0) / 100.0;
 				//   lighten
 
-				if (saturation_amount > 100.0)
+				if (saturation_amount > 0)
 				{
 					short_red = 255.0f;
 					saturation_amount = 1.0 - saturation_amount;

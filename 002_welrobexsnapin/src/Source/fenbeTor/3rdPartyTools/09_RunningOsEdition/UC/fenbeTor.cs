@@ -53,7 +53,7 @@ namespace CreateNamespace
 
 
         [DllImport("kernel32.dll")]
-        static extern Int32 CloseHandle(Int32 hObject);
+        static extern Int32 CloseHandle(IntPtr hObject);
 
         [DllImport("kernel32.dll")]
         static extern Int32 WaitForSingleObject(
@@ -215,7 +215,7 @@ namespace CreateNamespace
             startupinfo.wShowWindow = SW_HIDE;
             startupinfo.hStdOutput = pipeStdOutWrite;
             startupinfo.hStdError = pipeStdOutWrite;
-            startupinfo.hStdInput = pipeStdInWrite;
+            startupinfo.hStdInput = pipeStdInRead;
 
               psReturnvalue = CreateProcess
                  (
@@ -237,6 +237,13 @@ namespace CreateNamespace
               }
               else
               {
+                  // The child has its own ends now: closing ours ends its input, and its output ends when it exits.
+                  CloseHandle(pipeStdOutWrite);
+                  CloseHandle(pipeStdInWrite);
+                  StringBuilder text = new StringBuilder();
+                  Byte[] bytes = new Byte[1024 * 200];
+                  for (int read; (read = Read(bytes, 0, bytes.Length, pipeStdOutRead)) > 0; )
+                      text.Append(Encoding.ASCII.GetString(bytes, 0, read));
                   WaitForSingleObject(processinfo.hProcess, 100000);
                   int exiiCodeReturn = GetExitCodeProcess(processinfo.hProcess, ref exitCode);
 
@@ -244,11 +251,7 @@ namespace CreateNamespace
                        (exiiCodeReturn == 1 && exitCode == 259))
                   {
                       Debug.WriteLine("Process Executed. ret = " + exiiCodeReturn + ", exitCode = " + exitCode);
-                      Byte[] bytes = new Byte[1024 * 200];
-                      exiiCodeReturn = Read(bytes, 0, bytes.Length, pipeStdOutRead);
-                      
-
-                      output = Encoding.ASCII.GetString(bytes, 0, exiiCodeReturn);
+                      output = text.ToString();
                      
                   }
                   else
