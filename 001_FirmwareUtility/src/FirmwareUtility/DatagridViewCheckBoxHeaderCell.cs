@@ -4,6 +4,8 @@ using System.Windows.Forms.VisualStyles;
 
 namespace FirmwareUtility
 {
+    public delegate void CheckBoxClickedHandler(bool state);
+
     /// <summary>
     /// A column header cell that draws a check box; a click on the box toggles it and raises
     /// OnCheckBoxClicked with the new state. The click comes from the grid's ColumnHeaderMouseClick,
