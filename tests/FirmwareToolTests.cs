@@ -203,7 +203,7 @@ namespace FlashMAX.Tests
             // Its gateway id is not its place in the list.
             using (var tool = Start(Card(3, "devid = 0x41; platters = 1; fw = 67445; latest_fw = 67445"), out form, out grid))
             {
-                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDegrade").Checked = true);
+                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDowngrade").Checked = true);
                 Assert.Equal("60174", Cell(grid, 0, "New"));
                 Assert.Equal("Downgrade Recommended", Cell(grid, 0, "Status"));
                 UiDriver.Click(grid, 0, 0);
@@ -250,7 +250,7 @@ namespace FlashMAX.Tests
             using (var tool = Start(Card(0, "devid = 0x50; platters = 1; fw = 60174; latest_fw = 67445; rom = 73841"), out form, out grid))
             {
                 DateTime start = DateTime.Now;
-                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDegrade").Checked = true);
+                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDowngrade").Checked = true);
                 UiDriver.Click(grid, 0, 0);
                 UiDriver.Post(form, () => Control<Button>(form, "btnUpgrade").PerformClick());
                 tool.Answer("Yes");
@@ -270,7 +270,7 @@ namespace FlashMAX.Tests
             DataGridView grid;
             using (var tool = Start(Card(0, "devid = 0x41; platters = 1; fw = 67445; latest_fw = 67445; p0_disk = 3; p0_pool = Pool1"), out form, out grid))
             {
-                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDegrade").Checked = true);
+                UiDriver.On(form, () => Control<CheckBox>(form, "ckbDowngrade").Checked = true);
                 UiDriver.Click(grid, 0, 0);
                 UiDriver.Post(form, () => Control<Button>(form, "btnUpgrade").PerformClick());
                 tool.Answer("Yes");

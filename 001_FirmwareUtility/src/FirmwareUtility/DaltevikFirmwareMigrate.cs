@@ -421,7 +421,7 @@ namespace FirmwareUtility
         private DaltevikDataGridView dgvCards;
         private DaltevikButton btnInfo;
         private System.Windows.Forms.Panel panelCards;
-        private System.Windows.Forms.CheckBox ckbDegrade;
+        private System.Windows.Forms.CheckBox ckbDowngrade;
 
 
         public DaltevikFirmwareMigrate()
@@ -492,7 +492,7 @@ namespace FirmwareUtility
             pictureBox1.BackgroundImage = bgImage;
         }
 
-        private void DaltevikFirmwareUpgrade_Load(object sender, EventArgs e)
+        private void DaltevikFirmwareMigrate_Load(object sender, EventArgs e)
         {
             // Force loading native dlls
             SetDllDirectory(Environment.SystemDirectory);
@@ -514,7 +514,7 @@ namespace FirmwareUtility
         {
             if (pciAddressesForDowngrade != null)
             {
-                ckbDegrade.CheckState = CheckState.Checked;
+                ckbDowngrade.CheckState = CheckState.Checked;
                 DaltevikCheckDowngradeCard(pciAddressesForDowngrade);
                 btnUpgrade_Click(sender, null);
             }
@@ -548,9 +548,9 @@ namespace FirmwareUtility
             if (migrateColumns)
             {
                 DataGridViewCheckBoxColumn checkCol = new DataGridViewCheckBoxColumn();
-                DatagridViewCheckBoxHeaderCell ch1 = new DatagridViewCheckBoxHeaderCell();
-                ch1.OnCheckBoxClicked += new CheckBoxClickedHandler(ckbSelectAll_CheckedChanged);
-                checkCol.HeaderCell = ch1;
+                DatagridViewCheckBoxHeaderCell headerCell = new DatagridViewCheckBoxHeaderCell();
+                headerCell.OnCheckBoxClicked += new CheckBoxClickedHandler(ckbSelectAll_CheckedChanged);
+                checkCol.HeaderCell = headerCell;
                 checkCol.Name = "Migrate";
                 checkCol.HeaderText = "";
                 checkCol.Width = 40;
@@ -615,12 +615,12 @@ namespace FirmwareUtility
             {
                 Card card = cards[i];
                 FirmwareStatus fwStatus = GetFirmwareUpdateStatus(card, string.Empty);
-                bool updateRecomended;
+                bool updateRecommended;
 
                 if (fwStatus == FirmwareStatus.UpdateRecommended || fwStatus == FirmwareStatus.DowngradeRecommended)
-                    updateRecomended = true;
+                    updateRecommended = true;
                 else
-                    updateRecomended = false;
+                    updateRecommended = false;
 
                 string currVersion = card.CtrlrRTLVersion;
                 List<string> verList = new List<string>();
@@ -629,7 +629,7 @@ namespace FirmwareUtility
                     verList.Add(value);
 
                 DataGridViewCheckBoxCell checkCell = new DataGridViewCheckBoxCell();
-                checkCell.Value = updateRecomended;
+                checkCell.Value = updateRecommended;
 
                 DataGridViewButtonCell devCell = new DataGridViewButtonCell();
                 devCell.Value = card.Name;
@@ -651,7 +651,7 @@ namespace FirmwareUtility
 
                 this.beacons[dgvCards.Rows.Count - 1].BlinkCell = new DataGridCell(dgvCards.Rows.Count - 1, dgvCards.Columns["Device"].Index);
 
-                if (updateRecomended)
+                if (updateRecommended)
                     DaltevikGridRowColor(dgvCards.Rows.Count - 1, needsMigrationColor);
                 else if (fwStatus == FirmwareStatus.Unknown || fwStatus == FirmwareStatus.DeviceDisabled)
                     DaltevikGridRowColor(i, unknownFirmwareVerColor);
@@ -877,7 +877,7 @@ namespace FirmwareUtility
 
             if (nextCard.Status.Contains("Good"))
             {
-                if (ckbDegrade.Checked)
+                if (ckbDowngrade.Checked)
                 {
                     switch (nextCard.DeviceId)
                     {
@@ -1331,7 +1331,7 @@ namespace FirmwareUtility
                         updateInProgress = true;
                         DaltevikEnableControls(false);
                         DaltevikEnableControl(dgvCards, false);
-                        DaltevikEnableControl(ckbDegrade, false);
+                        DaltevikEnableControl(ckbDowngrade, false);
                         thread_Flash = new Thread(new ThreadStart(DaltevikStartFlashingCards));
                         thread_Flash.Name = productName + "Migration Thread";
                         thread_Flash.IsBackground = true;
@@ -1395,7 +1395,7 @@ namespace FirmwareUtility
             this.dgvCards.Invalidate();
         }
 
-        private void DaltevikFirmwareUpgrade_FormClosing(object sender, FormClosingEventArgs e)
+        private void DaltevikFirmwareMigrate_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (thread_Flash != null && thread_Flash.IsAlive)
             {
@@ -2091,9 +2091,9 @@ namespace FirmwareUtility
             }
         }
 
-        private void ckbDegrade_CheckedChanged(object sender, EventArgs e)
+        private void ckbDowngrade_CheckedChanged(object sender, EventArgs e)
         {
-            downgrade = ckbDegrade.Checked;
+            downgrade = ckbDowngrade.Checked;
             if (downgrade)
             {
                 DaltevikLoadMigratingCards();
@@ -2171,7 +2171,7 @@ namespace FirmwareUtility
 
             if (card.Status.Contains("Good"))
             {
-                if (ckbDegrade.Checked)
+                if (ckbDowngrade.Checked)
                 {
                     switch (card.DeviceId)
                     {
@@ -2276,7 +2276,7 @@ namespace FirmwareUtility
             this.dgvCards = new DaltevikDataGridView();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.btnInfo = new DaltevikButton();
-            this.ckbDegrade = new System.Windows.Forms.CheckBox();
+            this.ckbDowngrade = new System.Windows.Forms.CheckBox();
             this.gpStatus.SuspendLayout();
             this.panelCards.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dgvCards)).BeginInit();
@@ -2427,22 +2427,22 @@ namespace FirmwareUtility
             this.btnInfo.TabIndex = 100;
             this.btnInfo.Click += new System.EventHandler(this.btnInfo_Click);
             // 
-            // ckbDegrade
+            // ckbDowngrade
             // 
-            this.ckbDegrade.AutoSize = true;
-            this.ckbDegrade.Location = new System.Drawing.Point(14, 124);
-            this.ckbDegrade.Name = "ckbDegrade";
-            this.ckbDegrade.Size = new System.Drawing.Size(67, 17);
-            this.ckbDegrade.TabIndex = 102;
-            this.ckbDegrade.Text = "Downgrade";
-            this.ckbDegrade.UseVisualStyleBackColor = true;
-            this.ckbDegrade.CheckedChanged += new System.EventHandler(this.ckbDegrade_CheckedChanged);
+            this.ckbDowngrade.AutoSize = true;
+            this.ckbDowngrade.Location = new System.Drawing.Point(14, 124);
+            this.ckbDowngrade.Name = "ckbDowngrade";
+            this.ckbDowngrade.Size = new System.Drawing.Size(67, 17);
+            this.ckbDowngrade.TabIndex = 102;
+            this.ckbDowngrade.Text = "Downgrade";
+            this.ckbDowngrade.UseVisualStyleBackColor = true;
+            this.ckbDowngrade.CheckedChanged += new System.EventHandler(this.ckbDowngrade_CheckedChanged);
             // 
             // DaltevikFirmwareMigrate
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(526, 379);
-            this.Controls.Add(this.ckbDegrade);
+            this.Controls.Add(this.ckbDowngrade);
             this.Controls.Add(this.panelCards);
             this.Controls.Add(this.btnInfo);
             this.Controls.Add(this.btnHelp);
@@ -2455,8 +2455,8 @@ namespace FirmwareUtility
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DaltevikFirmwareMigrate";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DaltevikFirmwareUpgrade_FormClosing);
-            this.Load += new System.EventHandler(this.DaltevikFirmwareUpgrade_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DaltevikFirmwareMigrate_FormClosing);
+            this.Load += new System.EventHandler(this.DaltevikFirmwareMigrate_Load);
             this.Shown += new System.EventHandler(this.DaltevikFirmwareMigrate_Shown);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.DaltevikFirmwareMigrate_KeyUp);
             this.gpStatus.ResumeLayout(false);

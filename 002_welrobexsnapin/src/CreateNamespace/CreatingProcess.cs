@@ -245,18 +245,18 @@ namespace CreateNamespace
                   for (int read; (read = Read(bytes, 0, bytes.Length, pipeStdOutRead)) > 0; )
                       text.Append(Encoding.ASCII.GetString(bytes, 0, read));
                   WaitForSingleObject(processinfo.hProcess, 100000);
-                  int exiiCodeReturn = GetExitCodeProcess(processinfo.hProcess, ref exitCode);
+                  int exitCodeReturn = GetExitCodeProcess(processinfo.hProcess, ref exitCode);
 
-                  if ((exiiCodeReturn != 0 && exitCode == 0) ||
-                       (exiiCodeReturn == 1 && exitCode == 259))
+                  if ((exitCodeReturn != 0 && exitCode == 0) ||
+                       (exitCodeReturn == 1 && exitCode == 259))
                   {
-                      Debug.WriteLine("Process Executed. ret = " + exiiCodeReturn + ", exitCode = " + exitCode);
+                      Debug.WriteLine("Process Executed. ret = " + exitCodeReturn + ", exitCode = " + exitCode);
                       output = text.ToString();
                      
                   }
                   else
                   {
-                      Debug.WriteLine("Process Execution Failed. ret = " + exiiCodeReturn + ", exitCode = " + exitCode);
+                      Debug.WriteLine("Process Execution Failed. ret = " + exitCodeReturn + ", exitCode = " + exitCode);
                       output = applicationParameters + " failed with error code : " + exitCode;
                   }
                   

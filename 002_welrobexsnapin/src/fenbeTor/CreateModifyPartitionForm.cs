@@ -119,21 +119,21 @@ namespace fenbeTor
 
             getNewCardSettings();
 
-            var newSize = 0;
+            var lostPartitionNumber = 0;
 
             if (DialogMode == CreateModify.MODIFY)
             {
                 if (Card.NumberOfPartitions > 1)
                 {
-                    newSize = partitionNumber;
+                    lostPartitionNumber = partitionNumber;
                 }
             }
 
-            string caption2 = "Modify Device Configuration";
-            string message = "All the data from partition \"" + Card.Name + newSize + "\" will be lost. \n\nAre you sure, you would like to proceed?";
+            string caption = "Modify Device Configuration";
+            string message = "All the data from partition \"" + Card.Name + lostPartitionNumber + "\" will be lost. \n\nAre you sure, you would like to proceed?";
 
             //confirmation dialog pops up asking if want to delete data and continue
-            DialogResult answer = MessageBox.Show(message, caption2, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult answer = MessageBox.Show(message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             
             //if yes, apply the new settings
             if (DialogResult.Yes == answer)

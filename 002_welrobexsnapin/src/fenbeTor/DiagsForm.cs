@@ -79,8 +79,8 @@ namespace fenbeTor
                 this.Text = "Diagnostic Report for all drives ";
             }
 
-            string driveLetter = Common.getPathToUtilsDir();
-            string reportsDir = System.IO.Path.GetDirectoryName(driveLetter);
+            string utilsDir = Common.getPathToUtilsDir();
+            string reportsDir = System.IO.Path.GetDirectoryName(utilsDir);
             reportsDirTB.Text = reportsDir;
         }
 

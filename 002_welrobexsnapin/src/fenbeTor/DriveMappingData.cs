@@ -141,16 +141,16 @@ namespace fenbeTor
             // get the mapped information for Vols and Folders
             foreach(CardPCILocation cardPCI in cardPCILocationsList)
             {
-                for(int z=0;z < 2; z++)
+                for(int driveId=0;driveId < 2; driveId++)
                 {
                     if(osNewerThanWin7)
                     {                        
-                        UpdateStoragePoolsMounted((UInt64)cardPCI.CardGW, (UInt64)z);
+                        UpdateStoragePoolsMounted((UInt64)cardPCI.CardGW, (UInt64)driveId);
                         if (mountedStoragePoolList != null) // Storage Pool
                         {
                             foreach (StoragePoolData sp in mountedStoragePoolList)
                             {
-                                String dalvarexDrive = cardPCI.CardName + z;
+                                String dalvarexDrive = cardPCI.CardName + driveId;
                                 CardDiskMapping cardDiskMap = new CardDiskMapping(cardPCI.CardName, dalvarexDrive, sp.WindowsDisk, String.Empty, String.Empty, sp.StoragePool);
                                 addDiskMapping(cardDiskMap);
                             }

@@ -93,17 +93,17 @@ namespace fenbeTor
                 for (int i = 0; i < retData.numCards; i++)
                 {   
                     string cardName = Common.cardNameFromGW(retData.gwIds[i]);
-                    int pciVendorId_deviceId = retData.pciDevices[i];
+                    int pciDeviceFunction = retData.pciDevices[i];
 
-                    Int32 vendorId = pciVendorId_deviceId >> 16;
-                    Int32 deviceId = pciVendorId_deviceId & 0xFFFF;
+                    Int32 device = pciDeviceFunction >> 16;
+                    Int32 function = pciDeviceFunction & 0xFFFF;
                             
                     StringBuilder cardTypeStr = new StringBuilder(10);                    
-                    bool isNewCard = false;
-                    ushort flash_size = 0;
-                    Common.DaltevikGetCardTypeGUI_Func(retData.pciBuses[i], vendorId, deviceId, retData.numCards, cardTypeStr, ref isNewCard, ref flash_size);
+                    bool isB4 = false;
+                    ushort devId = 0;
+                    Common.DaltevikGetCardTypeGUI_Func(retData.pciBuses[i], device, function, retData.numCards, cardTypeStr, ref isB4, ref devId);
                     
-                    CardPCILocation cardLocation = new CardPCILocation(retData.gwIds[i], retData.pciBuses[i], vendorId, deviceId, flash_size);
+                    CardPCILocation cardLocation = new CardPCILocation(retData.gwIds[i], retData.pciBuses[i], device, function, devId);
                     addCardPCILocation(cardLocation); 
                 }
 

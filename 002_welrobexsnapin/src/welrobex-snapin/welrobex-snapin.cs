@@ -113,16 +113,16 @@ namespace fenbeTor
             LargeImages.TransparentColor = large_transparent_color;
             LargeImages.AddStrip(picture);
             OperatingSystemVersion version = OperatingSystemVersion.Current;
-            Boolean vistaOrLater = false;
+            Boolean osNewerThanWin7 = false;
             if ((version.OSMajorVersion > 6) || (version.OSMajorVersion == 6 && version.OSMinorVersion > 1))
             {
-                vistaOrLater = true;
+                osNewerThanWin7 = true;
             }
 
             /// welrobex SDK initialization
             welrobexSdkInit();
 
-            dataModel = DalvarexDataModel.createDalvarexDataModel(vistaOrLater);
+            dataModel = DalvarexDataModel.createDalvarexDataModel(osNewerThanWin7);
             dataModel.DalvarexSnapInView = this;
             // Create Data objects in the Data model
             dataModel.createDataModel();

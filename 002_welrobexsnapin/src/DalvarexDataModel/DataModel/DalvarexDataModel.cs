@@ -16,11 +16,11 @@ namespace fenbeTor.DataModel
 		public static DalvarexDataModel dalvarexDataModel = null;
         private DalvarexSystem dalvarexSystem;
 
-        private welrobexSnapIn y;
+        private welrobexSnapIn snapInView;
         public welrobexSnapIn DalvarexSnapInView
         {
-            get { return (y); }
-            set { y = value; }
+            get { return (snapInView); }
+            set { snapInView = value; }
         }
 
         private List<DalvarexCard> daltevikCardsList = null;                      // card set from card data
