@@ -172,9 +172,9 @@ namespace fenbeTor
 
             if (partitionNumber == -1)
                 // compute for total gw
-                retVal = (int)Common.DaltevikDiskStateAllowsConfig_Func(gwChar, 0, (int)Common.DaltevikDiskStateAllowsConfig.daltevik_total_gw);
+                retVal = Common.DaltevikDiskStateAllowsConfig_Func(gwChar, 0, (int)Common.DaltevikDiskStateAllowsConfig.daltevik_total_gw);
             else       // else for the given partition
-                retVal = (int)Common.DaltevikDiskStateAllowsConfig_Func(gwChar, partitionNumber, (int)Common.DaltevikDiskStateAllowsConfig.daltevik_partition_1_online);
+                retVal = Common.DaltevikDiskStateAllowsConfig_Func(gwChar, partitionNumber, (int)Common.DaltevikDiskStateAllowsConfig.daltevik_partition_1_online);
 
             return retVal;
 
@@ -183,9 +183,9 @@ namespace fenbeTor
         public int call_DaltevikGetFirmwareVersion(int id)
         {
             int retVal = Common.INVALID_DATA_FROM_FMDLL_API;
-            IntPtr gwRtlRev = (IntPtr)0;
+            IntPtr gwRtlRev = IntPtr.Zero;
 
-            int ret = (int)Common.DaltevikGetFirmwareVersion_Func(id, ref gwRtlRev);
+            int ret = Common.DaltevikGetFirmwareVersion_Func(id, ref gwRtlRev);
             String temMsg = " For id: " + id + "  DaltevikGetFirmwareVersion= " + ret + "  gwRtlRev = " + gwRtlRev;
             logToResults(temMsg);
             if (ret == (int)Common.WELROBEX_STATUS.WELROBEX_STATUS_SUCCESS)
@@ -284,12 +284,12 @@ namespace fenbeTor
             // initalize to 0 and allocate different card info
             Common.welrobex_drive_smart_stats driveSmartStatsGetStats = new Common.welrobex_drive_smart_stats();
             Common.welrobex_result welrobex_result = new Common.welrobex_result();
-            Common.WELROBEX_STATUS ret = Common.welrobex_drive_get_smart_stats_Func((int)retCardData.gw, 0, ref driveSmartStatsGetStats, ref welrobex_result); //ace_port
+            Common.WELROBEX_STATUS ret = Common.welrobex_drive_get_smart_stats_Func(retCardData.gw, 0, ref driveSmartStatsGetStats, ref welrobex_result); //ace_port
 
             if (ret != Common.WELROBEX_STATUS.WELROBEX_STATUS_SUCCESS)
             {
                 int errorRC = (int)((welrobex_result.platform_error > 0) ? (Common.WELROBEX_STATUS)welrobex_result.platform_error : ret);
-                string eventMessage = "welrobex_drive_get_smart_stats failed with " + "Errorrc=" + errorRC + " : " + Common.getStringFromCharArray(welrobex_result.reason, 255);
+                string eventMessage = "welrobex_drive_get_smart_stats failed with " + "Errorrc=" + errorRC + " : " + Common.getStringFromCharArray(welrobex_result.reason, Common.WELROBEX_REASON_MAX_LEN);
                 System.Diagnostics.Debug.WriteLine(eventMessage);                             
                 Common.DaltevikSetEventLog(eventMessage, System.Diagnostics.EventLogEntryType.Error);    
 
@@ -430,12 +430,12 @@ namespace fenbeTor
                 // QUERY InfoFromGetSmartStats dll API to  get getInfoFromGetStatus.
                 // initalize to 0 and allocate different card info
                 Common.welrobex_drive_smart_stats driveSmartStatsGetStats_part1 = new Common.welrobex_drive_smart_stats();
-                ret = Common.welrobex_drive_get_smart_stats_Func((int)retCardData.gw, 1, ref driveSmartStatsGetStats_part1, ref welrobex_result);
+                ret = Common.welrobex_drive_get_smart_stats_Func(retCardData.gw, 1, ref driveSmartStatsGetStats_part1, ref welrobex_result);
 
                 if (ret != Common.WELROBEX_STATUS.WELROBEX_STATUS_SUCCESS)
                 {
                     int errorRC = (int)((welrobex_result.platform_error > 0) ? (Common.WELROBEX_STATUS)welrobex_result.platform_error : ret);
-                    string eventMessage = "welrobex_drive_get_smart_stats failed with " + "Errorrc=" + errorRC +" : " + Common.getStringFromCharArray(welrobex_result.reason, 255);
+                    string eventMessage = "welrobex_drive_get_smart_stats failed with " + "Errorrc=" + errorRC +" : " + Common.getStringFromCharArray(welrobex_result.reason, Common.WELROBEX_REASON_MAX_LEN);
                     System.Diagnostics.Debug.WriteLine(eventMessage);
                     Common.DaltevikSetEventLog(eventMessage, System.Diagnostics.EventLogEntryType.Error);    
 
@@ -512,7 +512,7 @@ namespace fenbeTor
             // managed structure created outside of and encompasses unmanaged structs - to avoid copy of unmanaged structs for marshaling due to increased space, etc.
             IntPtr welrobexMgmtCardInfoptr = Marshal.AllocCoTaskMem(Marshal.SizeOf( copyCardStruct));
             Marshal.StructureToPtr(copyCardStruct, welrobexMgmtCardInfoptr, false);
-            int ret = Common.DaltevikGetHealthSummary_Func(welrobexMgmtCardInfoptr, ref health, ref cd, ref ar);
+            Common.DaltevikGetHealthSummary_Func(welrobexMgmtCardInfoptr, ref health, ref cd, ref ar);
             Marshal.FreeCoTaskMem(welrobexMgmtCardInfoptr);
     
 
@@ -528,7 +528,6 @@ namespace fenbeTor
         }
         private string getCardDescriptionFromModel(String cardModel)
         {
-            string CardTypeString = "unknown";
             string descriptionString = "unknown";
 
             if (cardModel.Contains("N2-LP-550"))
@@ -545,8 +544,7 @@ namespace fenbeTor
                 descriptionString = " Unknown device description";
 
 
-            CardTypeString = Common.getOEMProductName() + descriptionString; 
-            return CardTypeString;
+            return Common.getOEMProductName() + descriptionString;
         }
 
         public unsafe bool  updateBeaconState( int gwName, int bus, int device, int function, int newBeaconState)
@@ -572,7 +570,7 @@ namespace fenbeTor
                     retStatus = true;
                 }
 
-                bool boolRes = Common.DaltevikUnmapDeviceGUI_Func(gwName, bus, device, function);
+                Common.DaltevikUnmapDeviceGUI_Func(gwName, bus, device, function);
             }
             return retStatus;
         }
@@ -608,7 +606,7 @@ namespace fenbeTor
             string Mode_status = Common.MODE_BALANCED_STR;
 
             Common.welrobex_result welrobex_result = new Common.welrobex_result();
-            Common.WELROBEX_STATUS welrobex_err = Common.welrobex_controller_is_mode_balanced_Func((int)gwId, ref welrobex_result);
+            Common.WELROBEX_STATUS welrobex_err = Common.welrobex_controller_is_mode_balanced_Func(gwId, ref welrobex_result);
             if (welrobex_err != Common.WELROBEX_STATUS.WELROBEX_STATUS_SUCCESS)
             {
                 uint interleaved_mode = partition.flags & 2u;
@@ -636,10 +634,7 @@ namespace fenbeTor
                 Common.part_info_t part1Info = retCardData.parts[1];
                 cardUsableCapacity = cardUsableCapacity + part1Info.usable_capacity;
             }
-            ulong cardUsableCapacityGB = Common.covertNumberToGBNumber(cardUsableCapacity);
-
-
-            return cardUsableCapacityGB;
+            return Common.covertNumberToGBNumber(cardUsableCapacity);
 
         }
 
@@ -694,9 +689,7 @@ namespace fenbeTor
             }
 
 
-            double remainPercent = remainingLife;
-
-            return remainPercent;
+            return remainingLife;
 
         }
         public DalvarexCard getDalvarexCardObject()

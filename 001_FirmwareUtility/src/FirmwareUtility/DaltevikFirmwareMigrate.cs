@@ -1258,7 +1258,7 @@ namespace FirmwareUtility
                 for (int i = 0; i < migratingCards.Count; i++)
                 {
 
-                    int migrateIndex = Convert.ToInt32(migratingCards[i]);
+                    int migrateIndex = migratingCards[i];
                     Card card = cards[migrateIndex];
                     string selectedValue = Convert.ToString(dgvCards["New", migrateIndex].Value);
 
@@ -1314,7 +1314,7 @@ namespace FirmwareUtility
                         {
                             for (i = 0; i < migratingCards.Count; i++)
                             {
-                                int migrateIndex = Convert.ToInt32(migratingCards[i]);
+                                int migrateIndex = migratingCards[i];
                                 Card card = cards[migrateIndex];
 
                                 string gwName = card.Name;
@@ -1823,7 +1823,7 @@ namespace FirmwareUtility
 
             for (int i = 0; i < this.migratingCards.Count; i++)
             {
-                int migrateIndex = Convert.ToInt32(migratingCards[i]);
+                int migrateIndex = migratingCards[i];
 
                 DaltevikDataGridSelectRow(migrateIndex);
 
@@ -2032,7 +2032,7 @@ namespace FirmwareUtility
         {
             if ((msg == string.Empty || msg == "" || msg == null))
             {
-                UInt32 percentage = (uint)numerator * 100 / denom;
+                UInt32 percentage = numerator * 100 / denom;
                 if (percentage > 100)
                 {
                     percentage = 100;

@@ -1011,12 +1011,12 @@ namespace fenbeTor
 
 		private void onPartitionsHelp(object sender, EventArgs e)
 		{
-			Common.showSnapinHelp ((Form) this.ParentForm);
+			Common.showSnapinHelp (this.ParentForm);
 		}
 
 		private void onDeviceMappingHelp(object sender, EventArgs e)
 		{
-			Common.showSnapinHelp ((Form) this.ParentForm);
+			Common.showSnapinHelp (this.ParentForm);
 		}
 
 		public void onRefreshBtn(object sender, EventArgs e)

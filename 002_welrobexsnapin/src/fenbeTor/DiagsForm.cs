@@ -158,7 +158,7 @@ namespace fenbeTor
 
                     string msg = "Error: Failed to Collect Diagnostic logs." 
                                 + "rc=" + rc + " : "
-                                + Common.getStringFromCharArray(resultStruct.reason, 255);
+                                + Common.getStringFromCharArray(resultStruct.reason, Common.WELROBEX_REASON_MAX_LEN);
                     Common.showError(this, msg, "Diagnostic Log Collection");
                 }
             }

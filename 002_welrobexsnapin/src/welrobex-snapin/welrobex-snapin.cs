@@ -179,14 +179,14 @@ namespace fenbeTor
                 if (Common.WELROBEX_STATUS.WELROBEX_STATUS_PLATFORM_ERROR == status)
                 {
                     errString = string.Format("Error: Initilization failed. {0}. {1}. (rc = {2})", 
-                        Common.getStringFromCharArray(result.reason, 255), 
-                        Common.getStringFromCharArray(Common.welrobex_sdk_get_platform_error_Func(result.platform_error), 255),
+                        Common.getStringFromCharArray(result.reason, Common.WELROBEX_REASON_MAX_LEN), 
+                        Common.getStringFromCharArray(Common.welrobex_sdk_get_platform_error_Func(result.platform_error), Common.WELROBEX_REASON_MAX_LEN),
                         result.platform_error);
                 }
                 else
                 {
                     errString = string.Format("Error: Initilization failed. {0}. (rc = {1})", 
-                        Common.getStringFromCharArray(result.reason, 255),
+                        Common.getStringFromCharArray(result.reason, Common.WELROBEX_REASON_MAX_LEN),
                         status);
                 }
                 MessageBox.Show(errString);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using fenbeTor;
+using FirmwareUtility;
 
 namespace fenbeTor.DataModel
 {
@@ -305,19 +306,19 @@ namespace fenbeTor.DataModel
                     continue;
                 }
 
-                if ((devStatus.statusCode & 8) == 0)
+                if ((devStatus.statusCode & DaltevikFirmwareMigrate.DN_STARTED) == 0)
                 {
                     string colorStatString;
                     string healthstatus = Common.NotAvailable;
 
-                    if ((devStatus.statusCode & 1024) != 0 && (devStatus.problemCode == 22))
+                    if ((devStatus.statusCode & DaltevikFirmwareMigrate.DN_HAS_PROBLEM) != 0 && (devStatus.problemCode == DaltevikFirmwareMigrate.CM_PROB_DISABLED))
                         colorStatString = Common.DISABLED_STATUS_STR;
-                    else if ((devStatus.statusCode & 1024) != 0)
+                    else if ((devStatus.statusCode & DaltevikFirmwareMigrate.DN_HAS_PROBLEM) != 0)
                     {
                         healthstatus = "This device cannot start. (Code " + devStatus.problemCode + ")";
                         colorStatString = Common.OFFLINE_STATUS_STR;
                     }
-                    else if ((devStatus.statusCode & 32768) != 0)
+                    else if ((devStatus.statusCode & DaltevikFirmwareMigrate.DN_PRIVATE_PROBLEM) != 0)
                     {
                         healthstatus = "Private Problem";
                         colorStatString = Common.OFFLINE_STATUS_STR;

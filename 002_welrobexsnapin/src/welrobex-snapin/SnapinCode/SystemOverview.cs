@@ -197,7 +197,7 @@ namespace fenbeTor
                 cardsDetailsDGV[(int)(cardColumns.NAME), rowIndex].Value = vCard.Name;
                 cardsDetailsDGV[(int)(cardColumns.STATUS), rowIndex].Value = vCard.Status;
                 
-                string tempStr = Convert.ToString(vCard.Temperature) + " °C";
+                string tempStr = Convert.ToString(vCard.Temperature) + deg_c;
                 cardsDetailsDGV[(int)(cardColumns.TEMPERATURE), rowIndex].Value = tempStr;
 
                 DataGridViewCell tempCell = cardsDetailsDGV.Rows[rowIndex].Cells[(int)(cardColumns.TEMPERATURE)];
